@@ -24,6 +24,7 @@ namespace Draco.Net.Tests
                 decoder.WaitForExit();
             }
             var lines = File.ReadAllLines(file + ".obj");
+            foreach (var f in new[] { file, file + ".drc", file + ".obj" }) File.Delete(f);
             return prefixes.Select(p => lines.Count(l => l.StartsWith(p))).ToArray();
         }
 
