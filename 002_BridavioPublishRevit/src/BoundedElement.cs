@@ -23,10 +23,9 @@ namespace Bridavio.Publish.Revit
         public override bool Equals(object other)
         {
             // Anything that is not a BoundedElement, including null, is unequal.
-            if (other is BoundedElement)
+            if (other is BoundedElement element)
             {
-                BoundedElement c = (BoundedElement)other;
-                return this.Equals(c);
+                return this.Equals(element);
             }
 
             return false;
